@@ -93,8 +93,11 @@ public sealed class StandInKernel
                 lock (_clients)
                 {
                     if (_remote != remote) client.Dispose();
-                    else _clients.Add(client);
-                    SendClients();
+                    else
+                    {
+                        _clients.Add(client);
+                        SendClients();
+                    }
                 }
                 // A client that closes its connection leaves the list.
                 Task.Run(async () =>
