@@ -9,7 +9,7 @@ namespace torneTec.Veos.Components.SimulatorKernel.Exceptions
     /// while another command is in progress.
     /// </summary>
     [System.Serializable]
-    public sealed class PendingCommandException : torneTec.Veos.Libraries.VeosCore.Exceptions.VeosCoreException
+    public sealed class PendingCommandException : VeosCoreException
     {
         /// <summary>
         /// This constructor restores the exception during deserialization and keeps [Serializable]
