@@ -7,7 +7,7 @@ namespace torneTec.Veos.Components.SimulatorKernel.Exceptions
     /// <summary>
     /// Exception class which is thrown when an error in the simulator kernel occurs.
     /// </summary>
-    [JetBrains.Annotations.PublicAPI]
+    [PublicAPI]
     [System.Serializable]
     public sealed class SimulatorKernelException : VeosCoreException
     {
